@@ -22,4 +22,22 @@ public class UpgradeData : MonoBehaviour
         
     }
 
+    /// <summary>
+    /// The upgrade with this turret ID in any of the lists, or null.
+    /// </summary>
+    public BaseUpgrade GetUpgrade(int turretID)
+    {
+        BaseUpgrade[][] lists = { baseTurrets, machinegunTop, machinegunDown, rocketTop, rocketDown, slowerTop, slowertDown,
+            energoTop, energoDown, antiAirTop, antiAirDown, generatorTop, generatorDown, psychoTop, psychoDown };
+        foreach (BaseUpgrade[] list in lists)
+        {
+            foreach (BaseUpgrade upgrade in list)
+            {
+                if (upgrade.turretID == turretID)
+                    return upgrade;
+            }
+        }
+        return null;
+    }
+
 }

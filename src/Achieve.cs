@@ -1,0 +1,5 @@
+public enum Achieve
+{
+    Build,
+    Dig
+}

@@ -1,0 +1,6 @@
+public enum SoundsType
+{
+    BaseClick,
+    ShopBuy,
+    GeneratorEnergyCollectSound
+}

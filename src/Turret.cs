@@ -1,0 +1,6 @@
+[System.Serializable]
+public class Turret : BaseUnit
+{
+    public bool shootingOnlyOneLine;
+    public float rotatingSpeed;
+}
