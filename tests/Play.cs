@@ -43,4 +43,24 @@ public abstract class Play : IDisposable
     }
 
     protected const string Panel = "Canvas/ConfirmationPanel(Clone)";
+
+    protected static Button LevelButton(int index)
+    {
+        return Scenes.Find("Canvas/Menu/Levels/Buttons").transform.GetChild(index).GetComponent<Button>();
+    }
+
+    /// <summary>
+    /// Opens the level select (or its polygon page) and confirms the level button at index.
+    /// </summary>
+    protected static void StartBattle(int index, bool polygon = false)
+    {
+        Click("Canvas/Tabs/Tab1");
+        if (polygon)
+            Click("Canvas/Menu/Levels/Polygon");
+        StandIn.Step();
+        LevelButton(index).onClick.Invoke();
+        Click(Panel + "/Accept");
+        StandIn.Step();
+        StandIn.Step();
+    }
 }
