@@ -177,7 +177,6 @@ namespace UnityEngine
         public Transform parent
         {
             get { return parentTransform; }
-            set { SetParent(value); }
         }
 
         public Transform root { get { return parentTransform is null ? this : parentTransform.root; } }
