@@ -58,7 +58,9 @@ public abstract class Play : IDisposable
         if (polygon)
             Click("Canvas/Menu/Levels/Polygon");
         StandIn.Step();
-        LevelButton(index).onClick.Invoke();
+        Button level = LevelButton(index);
+        Assert.True(level.interactable);
+        level.onClick.Invoke();
         Click(Panel + "/Accept");
         StandIn.Step();
         StandIn.Step();
