@@ -101,6 +101,7 @@ public class BattleTests : Play
         Enemy other = DBUnits.Instance.SpawnEnemy(1, Path(10));
         other.GotDamage(5, "bash");
         Assert.True(other.bashed);
+        Assert.False(other.unitObj.transform.Find("Image").GetComponent<Animator>().GetBool("moving"));
         Assert.Equal(35, other.unitHP);
         Vector3 stunned = other.Position();
         StandIn.Run(1.5f);
