@@ -104,7 +104,8 @@ public class TouchController : MonoBehaviour, IBeginDragHandler
 
     /// <summary>
     /// delta covers only the first drag movement, so the direction comes from the initial motion.
-    /// Equal x and y counts as vertical. A positive x delta calls DetecedSwipe(true).
+    /// Equal x and y counts as vertical. A positive x delta calls DetecedSwipe(false), as a touch
+    /// swipe to the right does.
     /// </summary>
     public void OnBeginDrag(PointerEventData eventData)
     {
@@ -116,7 +117,7 @@ public class TouchController : MonoBehaviour, IBeginDragHandler
                 if (MainMenuControllerScript != null)
                 {
                     Debug.Log("Right");
-                    MainMenuControllerScript.DetecedSwipe(true);
+                    MainMenuControllerScript.DetecedSwipe(false);
                 }
                 else
                 {
@@ -128,7 +129,7 @@ public class TouchController : MonoBehaviour, IBeginDragHandler
                 if (MainMenuControllerScript != null)
                 {
                     Debug.Log("Left");
-                    MainMenuControllerScript.DetecedSwipe(false);
+                    MainMenuControllerScript.DetecedSwipe(true);
                 }
                 else
                 {

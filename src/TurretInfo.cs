@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using System.Globalization;
 using System.IO;
 
 /// <summary>
@@ -41,10 +42,10 @@ public class TurretInfo : MonoBehaviour
             string[] x = b.Split(':');
             BaseUnit currentUnit = new BaseUnit();
             currentUnit.name = x[1];
-            currentUnit.unitHP = float.Parse(x[2]);
-            currentUnit.damage = float.Parse(x[3]);
-            currentUnit.attackSpeed = float.Parse(x[4]);
-            currentUnit.fireDistance = float.Parse(x[5]);
+            currentUnit.unitHP = float.Parse(x[2], CultureInfo.InvariantCulture);
+            currentUnit.damage = float.Parse(x[3], CultureInfo.InvariantCulture);
+            currentUnit.attackSpeed = float.Parse(x[4], CultureInfo.InvariantCulture);
+            currentUnit.fireDistance = float.Parse(x[5], CultureInfo.InvariantCulture);
             currentUnit.type = x[7];
             currentUnit.levelToGet = int.Parse(x[9]);
             turrets[int.Parse(x[0])] = currentUnit;

@@ -177,8 +177,10 @@ namespace UnityEngine
 
     public class TextAsset : Object
     {
-        public string text { get; internal set; }
-        public byte[] bytes { get; internal set; }
+        public TextAsset(string text) { this.text = text; bytes = System.Text.Encoding.UTF8.GetBytes(text); }
+
+        public string text { get; }
+        public byte[] bytes { get; }
     }
 
     /// <summary>
@@ -201,8 +203,7 @@ namespace UnityEngine
                 string file = Directory.GetFiles(folder, Path.GetFileName(path) + ".*").FirstOrDefault();
                 if (file != null)
                 {
-                    byte[] bytes = File.ReadAllBytes(file);
-                    return new TextAsset { name = path, bytes = bytes, text = File.ReadAllText(file) } as T;
+                    return new TextAsset(File.ReadAllText(file)) { name = path } as T;
                 }
             }
             return null;

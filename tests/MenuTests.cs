@@ -1,3 +1,5 @@
+using System;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -75,14 +77,17 @@ public class MenuTests : Play
         Assert.Equal("Planet 2: Ferrum", Text("Canvas/Menu/Levels/SystemName"));
         Assert.Equal(1, player.lastFightPlanet);
 
-        // A finger moving right goes back a planet; a drag to the right goes forward.
+        // A finger moving right goes back a planet, whether it ends a touch or starts a drag.
         StandIn.Touch(new Touch { phase = TouchPhase.Began, position = new Vector2(400, 300) });
         StandIn.Step();
         StandIn.Touch(new Touch { phase = TouchPhase.Ended, position = new Vector2(600, 310) });
         StandIn.Step();
         Assert.Equal(0, player.lastFightPlanet);
-        Scenes.Find("Canvas/Menu").GetComponent<TouchController>().OnBeginDrag(new PointerEventData { delta = new Vector2(30, 2) });
+        TouchController swipes = Scenes.Find("Canvas/Menu").GetComponent<TouchController>();
+        swipes.OnBeginDrag(new PointerEventData { delta = new Vector2(-30, 2) });
         Assert.Equal(1, player.lastFightPlanet);
+        swipes.OnBeginDrag(new PointerEventData { delta = new Vector2(30, 2) });
+        Assert.Equal(0, player.lastFightPlanet);
 
         Click("Canvas/Menu/Levels/Polygon");
         StandIn.Step();
@@ -126,6 +131,30 @@ public class MenuTests : Play
         Click(Panel + "/Accept");
         Assert.True(PlayerController.Instance.turretIsResearched[11]);
         Assert.Equal(900, player.Balance);
+    }
+
+    [Fact]
+    public void TurretStatsReadDotDecimalsUnderACommaLocale()
+    {
+        CultureInfo before = CultureInfo.CurrentCulture;
+        CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        comma.NumberFormat.NumberDecimalSeparator = ",";
+        comma.NumberFormat.NumberGroupSeparator = ".";
+        CultureInfo.CurrentCulture = comma;
+        try
+        {
+            string config = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "TurretsConfig.txt"));
+            StandIn.AddResource("TurretsConfig", new TextAsset(config.Replace("10:Machine gun:100:10:10:4:", "10:Machine gun:100:12.5:10:4.5:")));
+            Scenes.Start();
+            Click("Canvas/Tabs/Tab2");
+            Click("Canvas/Menu/Upgrades/Icons/Turret10");
+            Assert.Equal("12,5", Text("Canvas/Menu/Upgrades/TurretInfo/Rows/Damage/Value"));
+            Assert.Equal("4,5", Text("Canvas/Menu/Upgrades/TurretInfo/Rows/Range/Value"));
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = before;
+        }
     }
 
     [Fact]
