@@ -121,7 +121,7 @@ public class DailyTask : MonoBehaviour {
     public TaskDaily ReturnTask()
     {
         TaskDaily task = new TaskDaily();
-        int action = UnityEngine.Random.Range(0, 12);
+        int action = UnityEngine.Random.Range(0, 13);
         int rank = PlayerController.Instance.localPlayer.rank;
         // timesInc rises every five ranks: ranks 0–4 give 1, 5–9 give 2, rank 12 gives 3.
         int timesInc = (rank / 5) + 1;

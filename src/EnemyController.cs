@@ -139,7 +139,7 @@ public class EnemyController : MonoBehaviour
 
         if ( fall )
         {
-            thisTransform.Translate( Vector3.down * 1.3f/1.5f * Time.fixedDeltaTime );
+            thisTransform.Translate( Vector3.down * 1.3f/1.5f * Time.deltaTime );
         }
     }
 

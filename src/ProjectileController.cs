@@ -113,7 +113,7 @@ public class ProjectileController : MonoBehaviour
         currentTime      = 0f;
         Image.SetActive( true );
         Explosion.SetActive( false );
-        PositionChanger.MovePosition( gameObject, 7 );
+        PositionChanger.MovePosition( Image, 7 );
     }
 
     public void Explode()

@@ -470,10 +470,16 @@ public class TurretController : MonoBehaviour
         {
             yield return new WaitForSeconds(1f);
         }
-        // A ball still waiting to be tapped goes back to its pool before the turret is destroyed.
+        // A ball still waiting to be tapped goes back to its pool, and the turret's own pool and
+        // template go with the turret.
         if (eBall != null)
         {
             FastPoolManager.GetPool(projectilePref).FastDestroy(eBall.gameObject);
+        }
+        if (projectilePref != null)
+        {
+            FastPoolManager.DestroyPool(projectilePref);
+            Destroy(projectilePref);
         }
         Destroy(gameObject);
     }

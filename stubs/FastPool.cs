@@ -1,5 +1,6 @@
 // Stand-in for the FastPool object-pooling library: pools keyed by the prefab's instance id that
-// reuse deactivated copies, and the despawner that returns a copy to its pool after a lifetime.
+// reuse deactivated copies and can be dropped, and the despawner that returns a copy to its pool
+// after a lifetime.
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -18,6 +19,16 @@ public static class FastPoolManager
         return pool;
     }
 
+    /// <summary>
+    /// Drops the prefab's pool and destroys the copies it holds.
+    /// </summary>
+    public static void DestroyPool(GameObject prefab)
+    {
+        if (pools.Remove(prefab.GetInstanceID(), out FastPool pool))
+            foreach (GameObject cached in pool.cache)
+                Object.Destroy(cached);
+    }
+
     public static FastPool GetPool(int id)
     {
         pools.TryGetValue(id, out FastPool pool);
@@ -28,7 +39,7 @@ public static class FastPoolManager
 public class FastPool
 {
     private readonly GameObject prefab;
-    private readonly Stack<GameObject> cache = new Stack<GameObject>();
+    internal readonly Stack<GameObject> cache = new Stack<GameObject>();
 
     internal FastPool(GameObject prefab) { this.prefab = prefab; }
 
