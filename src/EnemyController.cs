@@ -380,8 +380,10 @@ public class EnemyController : MonoBehaviour
         moveAllowed = false;
         anim.speed = 1f;
         anim.SetTrigger( "die" );
-        // Stops DefineActionState so the Die status is not overwritten.
+        // Stops DefineActionState, and a running stun that would restart it, so the Die status is
+        // not overwritten.
         CancelInvoke();
+        StopCoroutine("Bash");
         unitStatus = Status.Die;
 
         if ( healthBar != null )

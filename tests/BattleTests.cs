@@ -109,6 +109,15 @@ public class BattleTests : Play
         StandIn.Run(1);
         Assert.False(other.bashed);
         Assert.True(other.Position().x < stunned.x);
+
+        // A unit killed while stunned stays where it fell when the stun runs out.
+        Enemy killed = DBUnits.Instance.SpawnEnemy(1, Path(10));
+        killed.GotDamage(5, "bash");
+        StandIn.Run(1.5f);
+        DBUnits.Instance.DestroyUnit(killed, true);
+        Vector3 fallen = killed.Position();
+        StandIn.Run(0.9f);
+        Assert.Equal(fallen, killed.Position());
     }
 
     [Fact]
