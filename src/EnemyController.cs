@@ -67,7 +67,7 @@ public class EnemyController : MonoBehaviour
 
     private Vector3 animPointerPos;
 
-    private AudioSource       AS;
+    private AudioSource       audioSource;
 
     /// <summary>
     /// 0 - not in defense zone, fair unit. 1 - in defense zone, fair unit. 2 - in defense zone, shadow.
@@ -236,11 +236,11 @@ public class EnemyController : MonoBehaviour
     /// <summary>
     /// Uses thisTransform, so Awake must have run first. A pooled instance is fully reset here.
     /// </summary>
-    public void InitUnit( Enemy Unt, Canvas canv, DBUnits uScript, Camera mainCm)
+    public void InitUnit( Enemy enemy, Canvas canv, DBUnits uScript, Camera mainCm)
 	{
         tag = "shadow";
         shadowStatus = 0;
-        thisUnit = Unt;
+        thisUnit = enemy;
         // Spreads speed by ±10%. For example, a base of 2 gives 1.8 to 2.2.
         speed = thisUnit.speed * UnityEngine.Random.Range( 0.9f, 1.1f );
         currentSpeed = speed;
@@ -279,11 +279,11 @@ public class EnemyController : MonoBehaviour
 
         healthSlider = healthBar.transform.Find("slider").GetComponent<UnityEngine.UI.Image> ();
 
-        AS = GetComponent<AudioSource>();
+        audioSource = GetComponent<AudioSource>();
 
         int pos;
         // Depth slot passed to PositionChanger.MovePosition. A higher slot places the sprite
-        // farther along magicVector.
+        // farther along cameraDirection.
         switch (thisUnit.type)
         {
             case "fly":
@@ -317,7 +317,7 @@ public class EnemyController : MonoBehaviour
     /// </summary>
     private void MakeAShot()
     {
-        SoundControl.Instance.PlayEnemyShootSound( thisUnit.ID, AS );
+        SoundControl.Instance.PlayEnemyShootSound( thisUnit.ID, audioSource );
         nextShootingTime = Time.time + currentDelayBetweenShots;
 
         if (targetUnit != null)
@@ -369,7 +369,7 @@ public class EnemyController : MonoBehaviour
         // Units already off the field at x ≤ -12 die silently.
         if ( transform.position.x > -12 )
         {
-            SoundControl.Instance.PlayEnemyDieSound( thisUnit.ID, AS );
+            SoundControl.Instance.PlayEnemyDieSound( thisUnit.ID, audioSource );
         }
 
         PositionChanger.MovePosition(Image, 2);

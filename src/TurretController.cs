@@ -89,7 +89,7 @@ public class TurretController : MonoBehaviour
     [SerializeField]
     private GameObject Pointer;
 
-    private AudioSource AS;
+    private AudioSource audioSource;
 
     [SerializeField]
     public Sprite buttonSprite;
@@ -125,7 +125,7 @@ public class TurretController : MonoBehaviour
         }
         anim = TurretImage.GetComponent<Animator>();
 
-        AS = GetComponent<AudioSource>();
+        audioSource = GetComponent<AudioSource>();
 
         // Инициализация хелсбара и основных параметров
         thisTurret = turret;
@@ -294,8 +294,8 @@ public class TurretController : MonoBehaviour
         }
 
         // This is the facing before this step's turn, so aim is judged one step late.
-        Vector3 temp = fakeTurret.transform.forward.normalized;
-        turretAnimPointerPos = temp;
+        Vector3 facing = fakeTurret.transform.forward.normalized;
+        turretAnimPointerPos = facing;
 
         _lookRotation = Quaternion.LookRotation(_direction);
         // The turn is limited to rotatingSpeed degrees per second, e.g. 75 × 0.02 s = 1.5° per
@@ -306,7 +306,7 @@ public class TurretController : MonoBehaviour
         anim.SetFloat("posY", turretAnimPointerPos.z);
 
         // A gap of 0.03 between unit vectors is about 1.7°.
-        bool fin = (temp - _direction).magnitude < 0.03F;
+        bool fin = (facing - _direction).magnitude < 0.03F;
         return fin;
     }
 
@@ -316,7 +316,7 @@ public class TurretController : MonoBehaviour
         // matches the /30 in UnitStats.DPS.
         nextShotTime = Time.time + 30 / (attackSpeed + buffAttackSpeed);
 
-        SoundControl.Instance.PlayTurretShootSound(thisTurret.ID, AS);
+        SoundControl.Instance.PlayTurretShootSound(thisTurret.ID, audioSource);
        
         anim.SetBool("idle", false);
         anim.SetTrigger("shooting");
@@ -347,9 +347,9 @@ public class TurretController : MonoBehaviour
                         // The bolt is raised by 0.65 and stretched along z to reach the enemy.
                         // Damage is applied right away, not on hit.
                         proj.transform.position += new Vector3(0, 0.65f, 0);
-                        Vector3 pos = targetEnemy.Position() - proj.transform.position;
-                        proj.transform.localScale = new Vector3(1, 1, pos.magnitude);
-                        proj.transform.rotation = Quaternion.LookRotation(pos);
+                        Vector3 toEnemy = targetEnemy.Position() - proj.transform.position;
+                        proj.transform.localScale = new Vector3(1, 1, toEnemy.magnitude);
+                        proj.transform.rotation = Quaternion.LookRotation(toEnemy);
                         targetEnemy.GotDamage(damage + buffDamage, thisTurret.type);
                         proj.GetComponent<FPUniversalDespawner>().OnFastInstantiate();
                         proj.GetComponent<FPUniversalDespawner>().TargetPoolID = projectilePref.GetInstanceID();
@@ -363,25 +363,25 @@ public class TurretController : MonoBehaviour
                         nextShotTime = Time.time + 30000;
                         break;
                     default:
-                        Vector3 pos1 = (targetEnemy.Position() + thisTurret.unitObj.transform.position) / 2;
+                        Vector3 curveCenter = (targetEnemy.Position() + thisTurret.unitObj.transform.position) / 2;
                         // Rockets whose ID ends in 6, 7 or 8 use a point three units ahead of the
                         // turret instead.
                         if ((thisTurret.type == "rocket") && (thisTurret.ID % 10 > 5) && (thisTurret.ID % 10 < 9))
                         {
-                            pos1 = thisTurret.unitObj.transform.position + transform.forward * 3;
+                            curveCenter = thisTurret.unitObj.transform.position + transform.forward * 3;
                             proj.transform.position += new Vector3(0, 0.1f, 0);
                         }
                         else
                         {
-                            // The spawn offset comes from the facing table. pos1 lies half the
-                            // turret-to-target distance along the launch direction.
+                            // The spawn offset comes from the facing table. curveCenter lies half
+                            // the turret-to-target distance along the launch direction.
                             proj.transform.position += ProjectleTruePosition();
-                            pos1 = thisTurret.unitObj.transform.position + (proj.transform.position - thisTransform.position).normalized * 
+                            curveCenter = thisTurret.unitObj.transform.position + (proj.transform.position - thisTransform.position).normalized * 
                                 ((thisTransform.position - targetEnemy.Position()).magnitude / 2);
                         }
                         
                         proj.GetComponent<ProjectileController>().Init(targetEnemy.unitObj.transform, damage + buffDamage, DBUnitsScript,
-                                                                        pos1, thisTurret.type, projectilePref);
+                                                                        curveCenter, thisTurret.type, projectilePref);
                         break;
                 }
             }
@@ -394,17 +394,17 @@ public class TurretController : MonoBehaviour
     private Vector3 ProjectleTruePosition()
     {
         Vector3 targetVector3 = fakeTurret.transform.forward.normalized;
-        // an lies in (0, 2π]. round(an·8/π) mod 16 picks one of 16 offsets 22.5° apart. Facing +x
-        // gives an = π and index 8, and index 16 wraps to 0.
-        float an = Mathf.PI - Mathf.Atan2(targetVector3.z, targetVector3.x);
+        // angle lies in (0, 2π]. round(angle·8/π) mod 16 picks one of 16 offsets 22.5° apart. Facing
+        // +x gives angle = π and index 8, and index 16 wraps to 0.
+        float angle = Mathf.PI - Mathf.Atan2(targetVector3.z, targetVector3.x);
         Vector3 pVector3;
         // IDs below 30 use RockPos, all others use PVOPos.
         if (thisTurret.ID < 30)
         {
-            pVector3 = ProjectilePosition.RockPos[(int)((an * 8) / Mathf.PI + 0.5f) % 16];
+            pVector3 = ProjectilePosition.RockPos[(int)((angle * 8) / Mathf.PI + 0.5f) % 16];
         } else
         {
-            pVector3 = ProjectilePosition.PVOPos[(int)((an * 8) / Mathf.PI + 0.5f) % 16];
+            pVector3 = ProjectilePosition.PVOPos[(int)((angle * 8) / Mathf.PI + 0.5f) % 16];
         }
         return pVector3;
 
@@ -418,12 +418,12 @@ public class TurretController : MonoBehaviour
         healthSlider.fillAmount = currentHealth / maxHealth;
     }
 
-    public void getPsychoBuff(float _damage, float _AS)
+    public void getPsychoBuff(float _damage, float _attackSpeed)
     {
         // The buffs are percentages of the base values and replace earlier buffs, e.g. damage 40
         // at 25 gives buffDamage 10.
         buffDamage = damage * (_damage / 100);
-        buffAttackSpeed = attackSpeed * (_AS / 100);
+        buffAttackSpeed = attackSpeed * (_attackSpeed / 100);
     }
 
     public void EnergyRealised()

@@ -35,22 +35,22 @@ public class TurretInfo : MonoBehaviour
         // Each line is colon-separated: 0 id, 1 name, 2 HP, 3 damage, 4 attack speed, 5 range, 7
         // type, 9 level needed. Fields 6 and 8 are not read.
         TextAsset asset = Resources.Load("TurretsConfig") as TextAsset;
-        StreamReader tSRead = new StreamReader(new MemoryStream(asset.bytes));
-        string b;
-        while ((b = tSRead.ReadLine()) != null)
+        StreamReader reader = new StreamReader(new MemoryStream(asset.bytes));
+        string line;
+        while ((line = reader.ReadLine()) != null)
         {
-            string[] x = b.Split(':');
+            string[] fields = line.Split(':');
             BaseUnit currentUnit = new BaseUnit();
-            currentUnit.name = x[1];
-            currentUnit.unitHP = float.Parse(x[2], CultureInfo.InvariantCulture);
-            currentUnit.damage = float.Parse(x[3], CultureInfo.InvariantCulture);
-            currentUnit.attackSpeed = float.Parse(x[4], CultureInfo.InvariantCulture);
-            currentUnit.fireDistance = float.Parse(x[5], CultureInfo.InvariantCulture);
-            currentUnit.type = x[7];
-            currentUnit.levelToGet = int.Parse(x[9]);
-            turrets[int.Parse(x[0])] = currentUnit;
+            currentUnit.name = fields[1];
+            currentUnit.unitHP = float.Parse(fields[2], CultureInfo.InvariantCulture);
+            currentUnit.damage = float.Parse(fields[3], CultureInfo.InvariantCulture);
+            currentUnit.attackSpeed = float.Parse(fields[4], CultureInfo.InvariantCulture);
+            currentUnit.fireDistance = float.Parse(fields[5], CultureInfo.InvariantCulture);
+            currentUnit.type = fields[7];
+            currentUnit.levelToGet = int.Parse(fields[9]);
+            turrets[int.Parse(fields[0])] = currentUnit;
         }
-        tSRead.Close();
+        reader.Close();
         // The panel stays hidden until Init shows it.
         gameObject.SetActive(false);
     }

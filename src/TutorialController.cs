@@ -41,7 +41,7 @@ public class TutorialController : MonoBehaviour
     //main coroutine for everything
     public IEnumerator Talk()
     {
-        Canvas coco = transform.root.GetComponent<Canvas>();                         //it must appear on top of everything
+        Canvas canvas = transform.root.GetComponent<Canvas>();                       //it must appear on top of everything
         for (int i = 0; i < tutorial.states.Length; ++i)                            //some tutorials can be long
         {
             TutorialState state = tutorial.states[i];
@@ -73,9 +73,9 @@ public class TutorialController : MonoBehaviour
                     yield return null;
                 transform.localScale = new Vector3(1, 1, 1);
             }
-            coco.sortingOrder = 1000;                                               //now it will appear on top
-            foreach (GameObject karalich in smoki_mos)
-                karalich.SetActive(false);                                          //we must clean up the area
+            canvas.sortingOrder = 1000;                                             //now it will appear on top
+            foreach (GameObject smokiPlane in smoki_mos)
+                smokiPlane.SetActive(false);                                        //we must clean up the area
             // The enum value indexes smoki_mos, so the array order must match SmokiPosition.
             GameObject smoki = smoki_mos[(int)state.position];
             smoki.SetActive(true);                                                  //show the needed smokiPlane
@@ -85,7 +85,7 @@ public class TutorialController : MonoBehaviour
             while (!nextStep)
                 yield return null;
             nextStep = false;
-            coco.sortingOrder = 0;
+            canvas.sortingOrder = 0;
         }
         // Releases the tutorial chained after this one.
         if (nextTutorial != null)

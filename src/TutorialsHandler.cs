@@ -75,9 +75,9 @@ public class TutorialsHandler : MonoBehaviour
         Debug.Log("starting tutorial " + t.name);
         // The overlay goes under the object named "Canvas" and is appended last, so it draws over
         // its siblings.
-        GameObject coco = GameObject.Find("Canvas");
+        GameObject canvas = GameObject.Find("Canvas");
         GameObject overlayer = Instantiate(SmokiPlane);
-        overlayer.transform.SetParent(coco.transform, false);
+        overlayer.transform.SetParent(canvas.transform, false);
         overlayer.transform.SetAsLastSibling();
         overlayer.SetActive(true);
         TutorialController tc = overlayer.GetComponent<TutorialController>();
@@ -121,7 +121,7 @@ public class TutorialsHandler : MonoBehaviour
     //these are for developers
     public void SaveTutorials()
     {
-        T tutorialsArray = new T();
+        TutorialsArray tutorialsArray = new TutorialsArray();
         tutorialsArray.tutorials = Tutorials;
         string json = JsonUtility.ToJson(tutorialsArray, true);
         // Writes Assets/Resources/Tutorials.json, which LoadTutorials reads back as Resources
@@ -139,8 +139,8 @@ public class TutorialsHandler : MonoBehaviour
 
         if (asset != null)
         {
-            T tutorialsArray = new T();
-            tutorialsArray = JsonUtility.FromJson<T>(asset.text);
+            TutorialsArray tutorialsArray = new TutorialsArray();
+            tutorialsArray = JsonUtility.FromJson<TutorialsArray>(asset.text);
             Tutorials = tutorialsArray.tutorials;
             Debug.Log("tutorials loaded");
         }
@@ -150,7 +150,7 @@ public class TutorialsHandler : MonoBehaviour
     /// <summary>
     /// JsonUtility cannot read a top-level array, so the list is wrapped in this struct.
     /// </summary>
-    public struct T
+    public struct TutorialsArray
     {
         public Tutorial[] tutorials;
     }
