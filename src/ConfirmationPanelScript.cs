@@ -81,8 +81,7 @@ public class ConfirmationPanelScript : MonoBehaviour
                     PlayerController.Instance.State = GameState.Battle;
                     PlayerController.Instance.CurrentLevel = levelToFight;
                     // menuScript must have been set by BattleStartInit.
-                    SystemSelector temp = menuScript.GetComponent<SystemSelector>();
-                    PlayerController.Instance.gameBackground = temp.getBackground(levelToFight);
+                    PlayerController.Instance.gameBackground = menuScript.GetComponent<SystemSelector>().getBackground(levelToFight);
                     MainMenuController.Instance.DestroyIt();
 
                     MainMenuController.Instance.LevelLoadPreloadImage.SetActive(true);

@@ -115,7 +115,7 @@ public class DailyTask : MonoBehaviour {
         // Since removal time is cut to midnight, a removal at 23:00 allows the next one from the
         // following midnight.
         TimeSpan ts = DateTime.Now - lastTaskRemoveTime;
-        return ts.Days > 0 ? true : false;
+        return ts.Days > 0;
     }
 
     public TaskDaily ReturnTask()

@@ -306,8 +306,7 @@ public class TurretController : MonoBehaviour
         anim.SetFloat("posY", turretAnimPointerPos.z);
 
         // A gap of 0.03 between unit vectors is about 1.7°.
-        bool fin = (facing - _direction).magnitude < 0.03F;
-        return fin;
+        return (facing - _direction).magnitude < 0.03F;
     }
 
     private void MakeShot()

@@ -139,8 +139,7 @@ public class TutorialsHandler : MonoBehaviour
 
         if (asset != null)
         {
-            TutorialsArray tutorialsArray = new TutorialsArray();
-            tutorialsArray = JsonUtility.FromJson<TutorialsArray>(asset.text);
+            TutorialsArray tutorialsArray = JsonUtility.FromJson<TutorialsArray>(asset.text);
             Tutorials = tutorialsArray.tutorials;
             Debug.Log("tutorials loaded");
         }

@@ -83,8 +83,6 @@ public class UnitStats : MonoBehaviour {
     public float Str()
     {
         // Strength is DPS × HP, e.g. 10 × 200 = 2000.
-        float str = 0;
-        str = DPS() * unitHP;
-        return str;
+        return DPS() * unitHP;
     }
 }
