@@ -231,7 +231,7 @@ public class DailyTask : MonoBehaviour {
 
         if (menuScript != null)
         {
-            menuScript.ReleasedFrameButton(0);
+            menuScript.ReleasedFrameButton((int)MenuState.tasks);
         }
     }
 

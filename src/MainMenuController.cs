@@ -39,7 +39,7 @@ public class MainMenuController : MonoBehaviour
     private void Start()
     {
         turretInfo.FirstInit();
-        ReleasedFrameButton(0);
+        ReleasedFrameButton((int)MenuState.tasks);
     }
 
     private void Update()
