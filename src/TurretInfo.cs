@@ -111,14 +111,14 @@ public class TurretInfo : MonoBehaviour
         gameObject.SetActive(true);
         Color color1 = new Color(1, 1, 1, 1);
         Color color2 = new Color(0.8f, 0.8f, 0.8f, 0.8f);
-        bool c = false;
+        bool lightRow = false;
         // Shading alternates over visible rows only. Child 0 is then set to green regardless.
         foreach (Transform child in infoParent.transform)
         {
             if (child.gameObject.activeInHierarchy == true)
             {
-                child.GetComponent<Image>().color = (c) ? color1 : color2;
-                c = !c;
+                child.GetComponent<Image>().color = (lightRow) ? color1 : color2;
+                lightRow = !lightRow;
             }
         }
         infoParent.transform.GetChild(0).GetComponent<Image>().color = Color.green;
