@@ -21,7 +21,7 @@ public class ConfirmationPanelScript : MonoBehaviour
 
     public Toggle ShowAd;
 
-    private PurchaseManager purchaseManager;
+    private PurchaseManager PM;
     private string productID;
 
     private Canvas canvas;
@@ -30,7 +30,7 @@ public class ConfirmationPanelScript : MonoBehaviour
 
     private void Awake()
     {
-        purchaseManager = PurchaseManager.Instance;
+        PM = PurchaseManager.Instance;
         acceptText.text = LocalizationManager.instance.GetLocalizedValue("accept");
         rejectText.text = LocalizationManager.instance.GetLocalizedValue("decline");
     }
@@ -99,7 +99,7 @@ public class ConfirmationPanelScript : MonoBehaviour
                 // Покупка за реальные деньги
                 case 99:
                     SoundControl.Instance.PlayUISounds(SoundsType.ShopBuy);
-                    purchaseManager.BuyProductID(productID);
+                    PM.BuyProductID(productID);
                     break;
             }
         }
@@ -167,7 +167,7 @@ public class ConfirmationPanelScript : MonoBehaviour
     {
         productID = id;
         // The product name and cost from PurchaseManager fill {0} and {1}.
-        confirmationText.text = string.Format(LocalizationManager.instance.GetLocalizedValue("ConfirmRealBuy"), purchaseManager.getProductName(id), purchaseManager.getProductCost(id));
+        confirmationText.text = string.Format(LocalizationManager.instance.GetLocalizedValue("ConfirmRealBuy"), PM.getProductName(id), PM.getProductCost(id));
         typeOfConfirmation = 99;
     }
 
